@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using NORLETO.Integra.Mobile.Common;
+using NORLETO.Integra.Mobile.Entities;
+using System.Net.Http;
+
+namespace NORLETO.Integra.Mobile.Services
+{
+    public class OutputClient : BaseServiceClient
+    {
+        private const string URLFORMAT_GET_ALL = RestRouteTable.Outputs_GetDoorsWithStatus;
+        private const string URLFORMAT_GET_STATUS = RestRouteTable.Outputs_GetOutputStatus;
+        private const string URLFORMAT_POST_COMMAND = RestRouteTable.Outputs_Post;
+
+        internal OutputClient(string baseUri)
+            : base(baseUri)
+        {
+        }
+
+        public Task<IEnumerable<Output>> GetAllOutputsForSite(string siteId)
+        {
+            string postUrl = string.Format(URLFORMAT_GET_ALL, siteId);
+            string result = ServiceClient.GetStringAsync(postUrl).Result;
+
+            return Task.Factory.StartNew(() => JsonConvert.DeserializeObject<IEnumerable<Output>>(result));
+        }
+
+        public Task<int> GetOutputStatus(string siteId, int outputId)
+        {
+            string url = string.Format(URLFORMAT_GET_STATUS, siteId, outputId);
+
+            var result = ServiceClient.GetStringAsync(url).Result;
+            
+            return Task.Factory.StartNew(() => JsonConvert.DeserializeObject<int>(result));
+        }
+
+        public IEnumerable<Output> GetAllSuggestionsForSite(string siteId, string suggestionRequest)
+        {
+            List<Output> suggestions = new List<Output>();
+
+            if (!string.IsNullOrEmpty(siteId))
+            {
+                string suggestionUrl = BuildFullUrl(new string[] { ServiceUrl, siteId, suggestionRequest });
+
+                ReplaceControllerName(ref suggestionUrl);
+
+                string result = ServiceClient.GetStringAsync(suggestionUrl).Result;
+                suggestions = JsonConvert.DeserializeObject<List<Output>>(result);
+            }
+            return suggestions;
+        }
+
+        public async Task<HttpResponseMessage> PostCommand(string siteId, int deviceId, PanelCommand signal)
+        {
+            string response = string.Empty;
+
+            string uri = string.Format(URLFORMAT_POST_COMMAND, siteId, deviceId, signal);
+
+            return await ServiceClient.PostAsync(uri, new StringContent(""));
+        }
+
+        private void ReplaceControllerName(ref string input)
+        {
+            input = input.Replace("Output", "op");
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+
+namespace NORLETO.Integra.Mobile.Services
+{
+    public class PingClient : BaseServiceClient
+    {
+        public PingClient(string baseUri) : base(baseUri)
+        {
+        }
+
+        public Task<bool> PingAsync(CancellationToken ct)
+        {
+           return ServiceClient
+                .GetAsync(ServiceUrl, ct)
+                .ContinueWith((serviceResult) => 
+                                {
+                                    var result = false;
+                                    
+                                    if (serviceResult.IsCompleted && !serviceResult.IsFaulted && !serviceResult.IsCanceled)
+                                    {
+                                        var content = serviceResult.Result.Content.ReadAsStringAsync().Result;
+                                        if(!string.IsNullOrEmpty(content))
+                                            result = JsonConvert.DeserializeObject<bool>(content);
+                                    }
+
+                                    return result;
+                                }, 
+                    ct);
+        }
+    }
+}

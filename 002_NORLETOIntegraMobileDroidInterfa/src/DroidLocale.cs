@@ -1,0 +1,15 @@
+using System;
+using NORLETO.Integra.Mobile.Core;
+
+namespace NORLETO.Integra.Mobile.Droid.Interface
+{
+    public class DroidLocale : ILocale
+    {
+        public string GetLocale()
+        {
+            // Java's locale text already uses underscores; Replace only normalises any hyphenated
+            // form.
+            return Java.Util.Locale.Default.ToString().ToLower().Replace('-', '_');
+        }
+    }
+}
