@@ -8,6 +8,7 @@ using NORLETO.Integra.Mobile.Entities;
 using NORLETO.Integra.Mobile.Pages;
 using NORLETO.Integra.Mobile.ViewModels;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using Xamarin.Forms.Xaml;
 
 namespace NORLETO.Integra.Mobile

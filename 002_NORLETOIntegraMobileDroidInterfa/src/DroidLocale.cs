@@ -1,6 +1,8 @@
 using System;
 using NORLETO.Integra.Mobile.Core;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NORLETO.Integra.Mobile.Droid.Interface.DroidLocale))]
+
 namespace NORLETO.Integra.Mobile.Droid.Interface
 {
     public class DroidLocale : ILocale

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using NORLETO.Integra.Mobile.Entities;
-using NORLETO.Integra.Mobile.Services.ClientContext;
+using static NORLETO.Integra.Mobile.Services.ClientContext;
 using NORLETO.Integra.Mobile.ViewModels;
 
 namespace NORLETO.Integra.Mobile.Core

@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using NORLETO.Integra.Mobile.Services.ClientContext;
+using static NORLETO.Integra.Mobile.Services.ClientContext;
 
 namespace NORLETO.Integra.Mobile.Core
 {

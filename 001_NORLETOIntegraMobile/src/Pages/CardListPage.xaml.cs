@@ -6,7 +6,7 @@ using NORLETO.Integra.Mobile.Services;
 using NORLETO.Integra.Mobile.Entities;
 using NORLETO.Integra.Mobile.Common;
 using NORLETO.Integra.Mobile.Core;
-using NORLETO.Integra.Mobile.Services.ClientContext;
+using static NORLETO.Integra.Mobile.Services.ClientContext;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -79,7 +79,7 @@ namespace NORLETO.Integra.Mobile.Pages
         {
             //Main Menu Page
             absoluteLayout = new AbsoluteLayout { VerticalOptions = LayoutOptions.FillAndExpand};
-            foreach(View button in Buttons)
+            foreach(Image button in Buttons)
             {
                 absoluteLayout.Children.Add(button);
                 AbsoluteLayout.SetLayoutFlags(button, AbsoluteLayoutFlags.PositionProportional);

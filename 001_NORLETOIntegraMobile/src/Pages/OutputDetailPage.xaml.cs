@@ -1,6 +1,7 @@
 using System;
 
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using Xamarin.Forms.Xaml;
 
 using NORLETO.Integra.Mobile.Core;

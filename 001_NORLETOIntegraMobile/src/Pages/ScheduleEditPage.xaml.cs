@@ -4,6 +4,7 @@ using NORLETO.Integra.Mobile.ViewModels;
 using System;
 using System.Linq;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using Xamarin.Forms.Xaml;
 using NORLETO.Integra.Mobile.Common;
 using System.Threading;
