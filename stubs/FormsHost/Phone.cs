@@ -15,6 +15,7 @@ namespace FormsHost
         private readonly PlatformServices _services;
         private readonly TextWriter _output;
         private List<(Element Element, string Name)> _controls = new List<(Element, string)>();
+        private Page _shown;
 
         /// <summary>
         /// Every alert shown, as "title: message", oldest first.
@@ -65,12 +66,13 @@ namespace FormsHost
         /// </summary>
         public void Show(Page page)
         {
+            Leave();
             Navigation = page as NavigationPage ?? new NavigationPage(page);
             var controller = (INavigationPageController)Navigation;
-            controller.PushRequested += (s, e) => { Leave(CurrentPage); Enter(e.Page); };
-            controller.PopRequested += (s, e) => { Leave(e.Page); _services.BeginInvokeOnMainThread(() => Appear(CurrentPage)); };
-            controller.PopToRootRequested += (s, e) => { Leave(CurrentPage); _services.BeginInvokeOnMainThread(() => Appear(CurrentPage)); };
-            controller.RemovePageRequested += (s, e) => { if (e.Page == CurrentPage) Leave(e.Page); };
+            controller.PushRequested += (s, e) => { Leave(); Enter(e.Page); };
+            controller.PopRequested += (s, e) => { Leave(); _services.BeginInvokeOnMainThread(() => Appear(CurrentPage)); };
+            controller.PopToRootRequested += (s, e) => { Leave(); _services.BeginInvokeOnMainThread(() => Appear(CurrentPage)); };
+            controller.RemovePageRequested += (s, e) => { if (e.Page == _shown) Leave(); };
             Navigation.IsPlatformEnabled = true;
             Enter(Navigation.CurrentPage);
         }
@@ -81,13 +83,21 @@ namespace FormsHost
             _services.BeginInvokeOnMainThread(() => Appear(page));
         }
 
+        // Only the page on top appears, once the navigation has put it there.
         private void Appear(Page page)
         {
-            if (page == CurrentPage)
+            if (page == CurrentPage && page != _shown)
+            {
+                _shown = page;
                 page.SendAppearing();
+            }
         }
 
-        private static void Leave(Page page) => page?.SendDisappearing();
+        private void Leave()
+        {
+            _shown?.SendDisappearing();
+            _shown = null;
+        }
 
         /// <summary>
         /// Runs the main thread's queued work until it has been idle for a moment.
