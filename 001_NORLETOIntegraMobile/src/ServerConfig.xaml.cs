@@ -244,7 +244,7 @@ namespace NORLETO.Integra.Mobile
                                         });
                                 } //-- login task-cancel
                             } //-- login-not-error
-                        }, cts.Token);
+                        });
 
                     } else {
                         DisplayAlert(Strings.NoLicense, "", "OK");

@@ -1,5 +1,6 @@
 // Stand-in for the site's access-control server: the REST routes the app's service clients call,
 // each answered from the in-memory State. No real server or door controller runs here.
+using Microsoft.AspNetCore.Http.Features;
 using Newtonsoft.Json;
 using NORLETO.Integra.Mobile.Common;
 using NORLETO.Integra.Mobile.Entities;
@@ -82,8 +83,12 @@ namespace IntegraServer
             Get("api/st/c", (ctx, s) => state.CurrentSite);
             // The licence authority: this stand-in never grants a licence.
             Get("api/ss/{site}", (ctx, s) => new CompanySettings { CompanyName = Arg(ctx, "site"), IsRegistered = true, HasLicense = false });
-            app.MapGet("api/u/{user}/{password}/{site}", (string user, string password, string site) =>
+            app.MapGet("api/u/{user}/{password}/{site}", (HttpContext ctx) =>
             {
+                // The app escapes the name and password; a route value would keep an escaped '/', so
+                // the three are read from the raw path.
+                var raw = ctx.Features.Get<IHttpRequestFeature>().RawTarget.Split('?')[0].Split('/').Select(Uri.UnescapeDataString).ToArray();
+                string user = raw[^3], password = raw[^2], site = raw[^1];
                 lock (state)
                 {
                     var found = state.Site(site) == null ? null : state.Users.FirstOrDefault(u =>

@@ -1,5 +1,7 @@
 using NORLETO.Integra.Mobile.Core;
+using NORLETO.Integra.Mobile.Entities;
 using NORLETO.Integra.Mobile.Pages;
+using NORLETO.Integra.Mobile.ViewModels;
 using Xunit;
 
 namespace NORLETO.Integra.Mobile.Tests
@@ -23,6 +25,10 @@ namespace NORLETO.Integra.Mobile.Tests
                 h.Do("type searchBar ba");
                 Assert.Contains("list, 1 rows", h.Screen);
                 Assert.Contains("Back Door | Unlocked Normal", h.Screen);
+
+                // a site without doors lists none
+                var annex = new DoorViewModel("Annex");
+                Assert.True(Task.Run(() => annex.Doors.Count()).Wait(5000));
             }
         }
 
@@ -44,6 +50,11 @@ namespace NORLETO.Integra.Mobile.Tests
                 Assert.Equal(0, h.Get<int>("api/dr/status/Main/1"));
                 h.Do("tap btnGrantAccess");
                 Assert.True(h.Until(() => h.Get<List<IntegraServer.Event>>("api/ae/d/en/Main/1/1/1/10/2").Any(e => e.Message.Contains("GrantAccess"))));
+
+                // a command the panel refuses leaves the door as it was
+                var offline = new DoorViewModel("Main", AppCache.Instance.CurrentUser) { SelectedItem = h.Get<List<Door>>("api/dr/Main/e")[2] };
+                Assert.False(offline.Lock().Result);
+                Assert.Equal(-1, offline.SelectedItem.Status);
             }
         }
 

@@ -88,6 +88,15 @@ namespace NORLETO.Integra.Mobile.Tests
                 return JsonConvert.DeserializeObject<T>(client.GetStringAsync("http://127.0.0.1:" + Port + "/" + route).Result);
         }
 
+        /// <summary>
+        /// Changes the server as another operator would, over its own routes.
+        /// </summary>
+        public void Post(string route)
+        {
+            using (var client = new HttpClient())
+                client.PostAsync("http://127.0.0.1:" + Port + "/" + route, null).Result.EnsureSuccessStatusCode();
+        }
+
         public void StopServer()
         {
             Server.StopAsync().Wait();

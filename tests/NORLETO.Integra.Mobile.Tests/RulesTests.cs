@@ -51,6 +51,7 @@ namespace NORLETO.Integra.Mobile.Tests
             var output = new Output { Status = (int)OutputStatusEnum.Unknown };
             Assert.Equal(("Unknown", "output_grey", true), (output.StatusString, output.Image, output.IsOn));
             Assert.True(new Output { Status = (int)OutputStatusEnum.Off }.IsOff);
+            Assert.False(new Output { Status = 0x100 | (int)OutputStatusEnum.Off }.IsOn);
         }
 
         [Fact]
@@ -87,7 +88,7 @@ namespace NORLETO.Integra.Mobile.Tests
                 Assert.Contains("txtCardName: entry \"Bob badge\" (Card name) (disabled)", h.Screen);
                 Assert.Contains("btnDownload: image save_button (tap) (disabled)", h.Screen);
                 h.Do("back", "back", "back", "tool 0");
-                Assert.Contains("dropAccessLevel: picker [All Doors] (All Doors, Office Hours, Lobby Only) (disabled)", h.Screen);
+                Assert.Contains("dropAccessLevel: picker [All Doors] (All Doors, Office Hours, Lobby Only, Lobby Only) (disabled)", h.Screen);
                 Assert.Contains("btnDownload: image save_button (tap) (disabled)", h.Screen);
 
                 h.Open(new DoorListPage());
@@ -130,6 +131,16 @@ namespace NORLETO.Integra.Mobile.Tests
                 var card = new ViewModels.CardViewModel("Main", h.Get<List<Card>>("api/c/Main/3")[0]) { ActionName = ActionNames.Update };
                 card.ValidateCommit();
                 Assert.Equal((false, 4), (card.IsValid, card.ErrorFlag));
+                // a new expiry date or card number alone is a modification
+                card.ExpiryDate = card.ExpiryDate.AddDays(1);
+                card.ValidateCommit();
+                Assert.True(card.IsValid);
+                card = new ViewModels.CardViewModel("Main", h.Get<List<Card>>("api/c/Main/3")[0]) { ActionName = ActionNames.Update, CardNumber = "1009" };
+                card.ValidateCommit();
+                Assert.True(card.IsValid);
+                var holder = new ViewModels.CardHolderViewModel("Main", h.Get<List<CardHolder>>("api/ch/Main/1003")[0]) { ActionName = ActionNames.Update, CardNumber = "1009" };
+                holder.ValidateCommit();
+                Assert.True(holder.IsValid);
             }
         }
 
@@ -148,6 +159,15 @@ namespace NORLETO.Integra.Mobile.Tests
                 Assert.True(h.UntilAlert(Strings.InvalidEndDate));
                 Assert.Equal(2, h.Get<List<Holiday>>("api/hd/Main").Count);
 
+                // a holiday another operator removed meanwhile is neither saved nor deleted
+                h.Do("back", "select listView 0");
+                h.Post("api/hd/d/Main/" + AppCache.Instance.CurrentHoliday.HolidayNumber + "/false");
+                h.Do("tap btnDownload");
+                Assert.True(h.UntilAlert(Strings.OperationFailed));
+                h.Do("tap btnDelete");
+                Assert.True(h.Until(() => h.Phone.Alerts.Count(a => a.Contains(Strings.OperationFailed)) == 2));
+                Assert.IsType<HolidayEditPage>(h.Phone.CurrentPage);
+
                 h.Open(new ScheduleListPage());
                 h.Do("select listView 1", "type txtDescription  ", "tap btnDownload");
                 Assert.True(h.UntilAlert(Strings.Required_description));
@@ -155,6 +175,16 @@ namespace NORLETO.Integra.Mobile.Tests
                 h.Do("type txtDescription office hours", "tap btnDownload");
                 Assert.True(h.Until(() => h.Phone.Alerts.Count(a => a.Contains(Strings.Error_DescriptionExists)) > before));
                 Assert.Equal("Night Shift", h.Get<List<Schedule>>("api/sc/Main")[1].Name);
+                // nor a schedule another operator removed meanwhile
+                h.Post("api/sc/d/Main/" + AppCache.Instance.CurrentSchedule.ID + "/false");
+                h.Do("type txtDescription Night Shift", "tap btnDownload");
+                Assert.True(h.Until(() => h.Phone.Alerts.Count(a => a.Contains(Strings.OperationFailed)) == 3));
+                Assert.IsType<ScheduleEditPage>(h.Phone.CurrentPage);
+
+                // a schedule without periods opens without them
+                AppCache.Instance.CurrentSchedule = new Schedule { ID = 1, Name = "Office Hours", TimeZones = null };
+                h.Open(new ScheduleEditPage());
+                Assert.DoesNotContain("btnPeriod1", h.Screen);
 
                 var unsaved = new ScheduleEditViewModel("Main") { Model = new Schedule(), ActionName = ActionNames.Delete };
                 unsaved.ValidateCommit();

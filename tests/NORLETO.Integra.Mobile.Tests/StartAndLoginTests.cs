@@ -1,4 +1,6 @@
 using System.Threading;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using NORLETO.Integra.Mobile.Core;
 using NORLETO.Integra.Mobile.Entities;
 using NORLETO.Integra.Mobile.ViewModels;
@@ -58,6 +60,9 @@ namespace NORLETO.Integra.Mobile.Tests
                 Assert.True(login.LoginAsync(CancellationToken.None).Result.IsAuthenticated);
                 login.Password = "wrong";
                 Assert.Null(login.LoginAsync(CancellationToken.None).Result);
+                // a password with characters that have a meaning in a URL
+                var clerk = new LoginViewModel("Main") { UserName = "clerk", Password = "p@ss/w#rd?" };
+                Assert.True(clerk.LoginAsync(CancellationToken.None).Result.IsAuthenticated);
             }
         }
 
@@ -82,6 +87,16 @@ namespace NORLETO.Integra.Mobile.Tests
                 h.StopServer();
                 h.Do("type txtPassword admin", "tap 13");
                 Assert.True(h.UntilAlert(Strings.Prompt_UnreachableHost));
+
+                // another web server on the port answers the ping with an error page
+                var other = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+                other.Run(ctx => { ctx.Response.StatusCode = 404; return ctx.Response.WriteAsync("<html>Not Found</html>"); });
+                other.StartAsync().Wait();
+                var alerts = h.Phone.Alerts.Count;
+                h.Do("type txtPort " + new Uri(other.Urls.First()).Port, "tap 13");
+                Assert.True(h.Until(() => h.Phone.Alerts.Skip(alerts).Any(a => a.Contains(Strings.Prompt_UnreachableHost))));
+                Assert.DoesNotContain(h.Phone.Alerts.Skip(alerts), a => a.Contains(Strings.ErrorUnknown_TryAgain));
+                other.StopAsync().Wait();
             }
         }
     }

@@ -13,7 +13,7 @@ namespace NORLETO.Integra.Mobile.Core
 			try
 			{
 				// The ping is cancelled after CancellationTriggerTime, 6000 ms.
-				var cts = new CancellationTokenSource(AppCache.Instance.CancellationTriggerTime);
+				using var cts = new CancellationTokenSource(AppCache.Instance.CancellationTriggerTime);
 				var pingTask = Task.Run(() => PingService.PingAsync(cts.Token));
 				// Blocks the caller until the ping finishes; any failure or cancellation returns
 				// false.

@@ -6,9 +6,9 @@ namespace NORLETO.Integra.Mobile.Entities
     public class Output : Device
     {
         /// <summary>
-        /// Compared against the full Status, while the icon and text look only at the low byte.
+        /// Looks only at the low byte, as the icon and text do.
         /// </summary>
-        public bool IsOff { get { return Status == (int)OutputStatusEnum.Off; } }
+        public bool IsOff { get { return (Status & 0xff) == (int)OutputStatusEnum.Off; } }
 
         public bool IsOn { get { return !IsOff; } }
 

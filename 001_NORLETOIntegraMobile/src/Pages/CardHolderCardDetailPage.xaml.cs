@@ -82,11 +82,9 @@ namespace NORLETO.Integra.Mobile.Pages
 				for (int i = 0; i < accessLevels.Length; i++)
 				{
 					// Keys are ALNumber and values are list positions, e.g. levels [ALNumber 5,
-					// ALNumber 2] give {5:0, 2:1}. A name that appears twice matches its first
-					// entry both times, so Add throws on the duplicate key and the catch below
-					// runs.
-					AccessLevelIndexToAccessLevel.Add(AppCache.Instance.AccessLevels.FirstOrDefault(a =>
-						a.ALName.Equals(accessLevels[i], StringComparison.CurrentCultureIgnoreCase)).ALNumber, i);
+					// ALNumber 2] give {5:0, 2:1}. Levels are taken by position, so a name that
+					// appears twice keeps both numbers.
+					AccessLevelIndexToAccessLevel.Add(AppCache.Instance.AccessLevels.ElementAt(i).ALNumber, i);
 				}
 			}
 			catch (Exception)

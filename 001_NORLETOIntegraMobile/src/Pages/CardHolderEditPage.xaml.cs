@@ -78,14 +78,14 @@ namespace NORLETO.Integra.Mobile.Pages
                                     .AsEnumerable().Select(i => i.ALName).ToArray();
 
                 // Two access levels with the same ALNumber make Add throw, which lands in the
-                // catch below. If names repeat ignoring case, FirstOrDefault returns the first
-                // match for both, which also collides.
+                // catch below. Levels are taken by position, so repeated names keep their own
+                // numbers.
                 AccessLevelIndexToAccessLevel = new Dictionary<int, int>();
 
                 for (int i = 0; i < accessLevels.Length; i++)
                 {
                     AccessLevelIndexToAccessLevel.Add(
-                        AppCache.Instance.AccessLevels.FirstOrDefault(a => a.ALName.Equals(accessLevels[i], StringComparison.CurrentCultureIgnoreCase))
+                        AppCache.Instance.AccessLevels.ElementAt(i)
                         .ALNumber, i);
                 }
             }
@@ -206,11 +206,11 @@ namespace NORLETO.Integra.Mobile.Pages
                 var cancelToken = tokenSource.Token;
 
                 // The continuation runs off the UI thread, so every branch marshals back with
-                // BeginInvokeOnMainThread before touching controls. It is passed the same token,
-                // so if the timeout fires first the continuation itself is canceled and none of
-                // these branches run, leaving the indicator spinning.
+                // BeginInvokeOnMainThread before touching controls. It runs however the commit
+                // ends, so a timeout takes the canceled branch.
                 _vm.Commit(cancelToken).ContinueWith((a) =>
                 {
+                    tokenSource.Dispose();
                     if (a.IsFaulted)
                     {
                         Device.BeginInvokeOnMainThread(() =>
@@ -259,7 +259,7 @@ namespace NORLETO.Integra.Mobile.Pages
                             DisplayAlert(Strings.ErrorUnknown_TryAgain, "", "OK");
                         });
                     }
-                }, cancelToken);
+                });
             }
             else
             {

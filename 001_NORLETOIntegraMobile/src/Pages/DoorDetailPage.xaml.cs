@@ -61,9 +61,9 @@ namespace NORLETO.Integra.Mobile.Pages
                         {
                             // GrantAccess is not awaited, so a fault from it never reaches the
                             // catch below; this continuation runs whether the task succeeded or
-                            // failed, and the alert below only sees exceptions thrown while
-                            // starting the call.
-                            _vmDoor.GrantAccess().ContinueWith(_ =>
+                            // failed and tells the user when the grant was not taken, and the
+                            // alert below only sees exceptions thrown while starting the call.
+                            _vmDoor.GrantAccess().ContinueWith(t =>
                             {                                
                                 // The pause runs on a background thread, so the page stays
                                 // responsive while the indicator keeps spinning for another half
@@ -73,6 +73,8 @@ namespace NORLETO.Integra.Mobile.Pages
                                 Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
                                 {
                                     activityIndicator.IsRunning = false;
+                                    if (t.IsFaulted || !t.Result)
+                                        DisplayAlert(Strings.OperationFailed, "", "OK");
                                 });
                             });
                         }
@@ -107,8 +109,8 @@ namespace NORLETO.Integra.Mobile.Pages
                         try
                         {
                             // Lock is not awaited, so a failed lock surfaces here only as a
-                            // faulted task; the continuation still refreshes the status, which is
-                            // how the user sees the result.
+                            // faulted task or a false result; the continuation still refreshes the
+                            // status, which is how the user sees the result.
                             _vmDoor.Lock().ContinueWith(_ =>
                             {
                                 // The two-second wait gives the panel time to change state before

@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NORLETO.Integra.Mobile.Common;
@@ -116,11 +117,10 @@ namespace NORLETO.Integra.Mobile.Pages
 
 			if (_vm.IsValid)
 			{
-				// The token cancels after 500 ms; whatever the view model's Commit does with it,
-				// the continuation runs on completion, cancellation or fault alike, so the page is
-				// popped either way.
+				// The token cancels after 500 ms; the continuation runs on completion, cancellation
+				// or fault alike, and the page is popped only when the server took the change.
 				var token = new CancellationTokenSource(500);
-				var commitTask = _vm.Commit(token.Token).ContinueWith((_) =>
+				var commitTask = _vm.Commit(token.Token).ContinueWith((a) =>
 				{
 					// The continuation runs off the UI thread, so this sleep holds the spinner for
 					// one second without freezing the screen; UI changes must go through
@@ -129,7 +129,10 @@ namespace NORLETO.Integra.Mobile.Pages
 					Device.BeginInvokeOnMainThread(() =>
 					{
 						activityIndicator.IsRunning = false;
-						Navigation.PopAsync();
+						if (a.Status == TaskStatus.RanToCompletion && a.Result.Succeeded)
+							Navigation.PopAsync();
+						else
+							DisplayAlert(Strings.OperationFailed, "", "OK");
 					});
 				});
 			}

@@ -46,11 +46,20 @@ namespace NORLETO.Integra.Mobile.Pages
                         {
                             // The continuation runs off the UI thread, so the indicator is stopped
                             // through BeginInvokeOnMainThread, about two seconds after the switch
-                            // task ends.
-                            _vmInput.SwitchArmStatus().ContinueWith((ignore) =>
+                            // task ends; a command the panel did not take is reported and the
+                            // switch put back.
+                            _vmInput.SwitchArmStatus().ContinueWith((task) =>
                             {
                                 Thread.Sleep(2000);
-                                Device.BeginInvokeOnMainThread(() => { activityIndicator.IsRunning = false; });
+                                Device.BeginInvokeOnMainThread(() =>
+                                {
+                                    activityIndicator.IsRunning = false;
+                                    if (task.IsFaulted || !task.Result)
+                                    {
+                                        DisplayAlert(Strings.OperationFailed, "", "OK");
+                                        UpdateToggle();
+                                    }
+                                });
                             });
                         }
                         catch (AggregateException ex)

@@ -45,16 +45,25 @@ namespace NORLETO.Integra.Mobile.Pages
                         try
                         {
                             // Only exceptions thrown before the task starts reach the catch below;
-                            // failures inside the task surface only through the continuation.
+                            // failures inside the task surface only through the continuation,
+                            // which reports them and puts the switch back.
                             _vmOutput.SwitchStatus()
-                                .ContinueWith(delegate
+                                .ContinueWith(task =>
                                 {
                                     // Sleep for a couple second so it doesn't happen too immediately
                                     // This provides the use a chance to see the activity indicator
                                     System.Threading.Thread.Sleep(2000);
                                     // The continuation runs off the UI thread, so the indicator
                                     // must be reset on the main thread.
-                                    Device.BeginInvokeOnMainThread(() => { activityIndicator.IsRunning = false; });
+                                    Device.BeginInvokeOnMainThread(() =>
+                                    {
+                                        activityIndicator.IsRunning = false;
+                                        if (task.IsFaulted || !task.Result)
+                                        {
+                                            DisplayAlert(Strings.OperationFailed, "", "OK");
+                                            UpdateToggle();
+                                        }
+                                    });
                                 });
                         }
                         catch(AggregateException ex)

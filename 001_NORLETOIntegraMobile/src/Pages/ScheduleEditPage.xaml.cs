@@ -8,6 +8,7 @@ using Device = Xamarin.Forms.Device;
 using Xamarin.Forms.Xaml;
 using NORLETO.Integra.Mobile.Common;
 using System.Threading;
+using System.Threading.Tasks;
 using TimeZone = NORLETO.Integra.Mobile.Entities.TimeZone;
 
 namespace NORLETO.Integra.Mobile.Pages
@@ -33,7 +34,7 @@ namespace NORLETO.Integra.Mobile.Pages
                 txtDescription.Text = _vm.Model.Name;
                 // Each TimeZones index maps to one period view, index 0 to schPeriod1 up to index
                 // 7 to schPeriod8. Entries past the eighth are never shown or edited.
-                for (int i = 0; i < _vm.Model.TimeZones.Count; i++)
+                for (int i = 0; i < (_vm.Model.TimeZones?.Count ?? 0); i++)
                 {
                     switch (i)
                     {
@@ -63,8 +64,8 @@ namespace NORLETO.Integra.Mobile.Pages
 							break;
                     };
                 }
-                // This runs after the loop has already read TimeZones.Count. With no periods, all
-                // eight period buttons are hidden, so an empty schedule shows none.
+                // With no periods, all eight period buttons are hidden, so an empty schedule shows
+                // none.
                 if (_vm.Model.TimeZones == null || _vm.Model.TimeZones.Count() <= 0)
                     btnPeriod1.IsVisible = btnPeriod2.IsVisible = btnPeriod3.IsVisible = btnPeriod4.IsVisible = btnPeriod5.IsVisible = btnPeriod6.IsVisible = btnPeriod7.IsVisible = btnPeriod8.IsVisible = false;
                 btnDelete.IsVisible = true;
@@ -142,7 +143,7 @@ namespace NORLETO.Integra.Mobile.Pages
             // The description is trimmed before validation, so a blank-only entry becomes empty.
             _vm.Model.Name = txtDescription.Text.Trim();
 
-            for (int i = 0; i < _vm.Model.TimeZones.Count; i++)
+            for (int i = 0; i < (_vm.Model.TimeZones?.Count ?? 0); i++)
             {
                 switch (i)
                 {
@@ -184,16 +185,19 @@ namespace NORLETO.Integra.Mobile.Pages
             if (_vm.IsValid)
             {
                 // The commit token cancels after 500 ms. Whatever way the task ends, the
-                // continuation pops the page, including after cancellation or failure.
+                // continuation runs; it pops the page only when the server took the change.
                 var tokenSource = new CancellationTokenSource(500);
-                _vm.Commit(tokenSource.Token).ContinueWith(_ =>
+                _vm.Commit(tokenSource.Token).ContinueWith(a =>
                 {
                     // The continuation may run off the UI thread, so the indicator and the
                     // navigation are updated on the main thread.
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         activityIndicator.IsRunning = false;
-                        this.Navigation.PopAsync();
+                        if (a.Status == TaskStatus.RanToCompletion && a.Result.Succeeded)
+                            this.Navigation.PopAsync();
+                        else
+                            DisplayAlert(Strings.OperationFailed, "", "OK");
                     });
                 });
             }

@@ -81,22 +81,19 @@ namespace NORLETO.Integra.Mobile.Services
         protected virtual Task<T> GetAsAsync<T>(string uriFormat, params object[] args)
         {
             var url = string.Format(uriFormat, args);
-            // The download blocks the calling thread before a task is returned; only
-            // deserialization runs on the task.
-            var json = this.ServiceClient.GetStringAsync(url).Result;
-            return Task.Factory.StartNew(() =>
+            // The download and the deserialization both run on the returned task.
+            return this.ServiceClient.GetStringAsync(url).ContinueWith((a) =>
             {
-                return JsonConvert.DeserializeObject<T>(json);
+                return JsonConvert.DeserializeObject<T>(a.Result);
             });
         }
 
         protected virtual Task<IEnumerable<T>> GetAsJsonAsync<T>(string uriFormat, params object[] args)
         {
             var url = string.Format(uriFormat, args);
-            var json = this.ServiceClient.GetStringAsync(url).Result;
-            return Task.Factory.StartNew(() =>
+            return this.ServiceClient.GetStringAsync(url).ContinueWith((a) =>
             {
-                return JsonConvert.DeserializeObject<IEnumerable<T>>(json);
+                return JsonConvert.DeserializeObject<IEnumerable<T>>(a.Result);
             });
         }
 
@@ -105,10 +102,9 @@ namespace NORLETO.Integra.Mobile.Services
             var url = string.Format(uriFormat, args);
             // The token is accepted but not passed to the request or the task, so it has no effect
             // here.
-            var json = this.ServiceClient.GetStringAsync(url).Result;
-            return Task.Factory.StartNew(() =>
+            return this.ServiceClient.GetStringAsync(url).ContinueWith((a) =>
             {
-                return JsonConvert.DeserializeObject<IEnumerable<T>>(json);
+                return JsonConvert.DeserializeObject<IEnumerable<T>>(a.Result);
             });
         }
         #region POST
@@ -116,16 +112,17 @@ namespace NORLETO.Integra.Mobile.Services
         {
             var json = JsonConvert.SerializeObject(data);
             var content = new StringContent(json, Encoding.UTF8, MIME_JSON);
-            // The continuation only checks the transport outcome; a non-success HTTP status still
-            // completes normally and is reported as success.
+            // A non-success HTTP status is reported as a failure with the status as its ErrorCode.
             var r = this.ServiceClient.PostAsync(uri, content, ct).ContinueWith<ActionResult>((a) =>
             {
-                // ErrorCode 1 is a fault, 2 a cancellation (still marked Succeeded), 0 completion,
-                // and 3 any other state.
+                // ErrorCode 1 is a fault, 2 a cancellation, the HTTP status an answer that is not a
+                // success, 0 completion, and 3 any other state.
                 if (a.IsFaulted)
                     return new ActionResult() { Succeeded = false, ErrorCode = 1, ErrorMessage = a.Exception.ToString() };
                 else if (a.IsCanceled)
-                    return new ActionResult() { Succeeded = true, ErrorCode = 2, ErrorMessage = "Canceled" };
+                    return new ActionResult() { Succeeded = false, ErrorCode = 2, ErrorMessage = "Canceled" };
+                else if (!a.Result.IsSuccessStatusCode)
+                    return new ActionResult() { Succeeded = false, ErrorCode = (int)a.Result.StatusCode, ErrorMessage = a.Result.ReasonPhrase };
                 else if (a.IsCompleted)
                     return new ActionResult() { Succeeded = true, ErrorCode = 0, ErrorMessage = string.Empty };
                 else
@@ -149,7 +146,9 @@ namespace NORLETO.Integra.Mobile.Services
                 if (a.IsFaulted)
                     return new ActionResult() { Succeeded = false, ErrorCode = 1, ErrorMessage = a.Exception.ToString() };
                 else if (a.IsCanceled)
-                    return new ActionResult() { Succeeded = true, ErrorCode = 2, ErrorMessage = "Canceled" };
+                    return new ActionResult() { Succeeded = false, ErrorCode = 2, ErrorMessage = "Canceled" };
+                else if (!a.Result.IsSuccessStatusCode)
+                    return new ActionResult() { Succeeded = false, ErrorCode = (int)a.Result.StatusCode, ErrorMessage = a.Result.ReasonPhrase };
                 else if (a.IsCompleted)
                     return new ActionResult() { Succeeded = true, ErrorCode = 0, ErrorMessage = string.Empty };
                 else
@@ -167,7 +166,9 @@ namespace NORLETO.Integra.Mobile.Services
                 if (a.IsFaulted)
                     return new ActionResult() { Succeeded = false, ErrorCode = 1, ErrorMessage = a.Exception.ToString() };
                 else if (a.IsCanceled)
-                    return new ActionResult() { Succeeded = true, ErrorCode = 2, ErrorMessage = "Canceled" };
+                    return new ActionResult() { Succeeded = false, ErrorCode = 2, ErrorMessage = "Canceled" };
+                else if (!a.Result.IsSuccessStatusCode)
+                    return new ActionResult() { Succeeded = false, ErrorCode = (int)a.Result.StatusCode, ErrorMessage = a.Result.ReasonPhrase };
                 else if (a.IsCompleted)
                     return new ActionResult() { Succeeded = true, ErrorCode = 0, ErrorMessage = string.Empty };
                 else
@@ -186,7 +187,9 @@ namespace NORLETO.Integra.Mobile.Services
                 if (a.IsFaulted)
                     return new ActionResult() { Succeeded = false, ErrorCode = 1, ErrorMessage = a.Exception.ToString() };
                 else if (a.IsCanceled)
-                    return new ActionResult() { Succeeded = true, ErrorCode = 2, ErrorMessage = "Canceled" };
+                    return new ActionResult() { Succeeded = false, ErrorCode = 2, ErrorMessage = "Canceled" };
+                else if (!a.Result.IsSuccessStatusCode)
+                    return new ActionResult() { Succeeded = false, ErrorCode = (int)a.Result.StatusCode, ErrorMessage = a.Result.ReasonPhrase };
                 else if (a.IsCompleted)
                     return new ActionResult() { Succeeded = true, ErrorCode = 0, ErrorMessage = string.Empty };
                 else

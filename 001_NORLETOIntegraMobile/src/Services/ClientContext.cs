@@ -16,15 +16,14 @@ namespace NORLETO.Integra.Mobile.Services
         /// Static, so the setting is shared by the whole app; each property getter below reads the
         /// current values when it is called.
         /// </summary>
-        public static string Protocol { get; set; }
+        public static string Protocol { get; set; } = DEFAULT_PROTOCOL;
         public static string Server { get; set; }
-        public static string Port { get; set; }
+        public static string Port { get; set; } = DEFAULT_PORT;
         public static string BaseServiceUri
         {
             get
             {
-                // Protocol and Port stay null until a ClientContext is constructed or they are
-                // set, which gives "://server:/".
+                // Protocol and Port start at their defaults until they are set.
                 return string.Format(BASE_URL_FORMAT, Protocol, Server, Port);
             }
         }
@@ -42,7 +41,7 @@ namespace NORLETO.Integra.Mobile.Services
 
         private static void CheckContext()
         {
-            // Only Server is checked; Protocol and Port may still be null here.
+            // Only Server is checked; Protocol and Port have defaults.
             if (string.IsNullOrEmpty(Server))
                 throw new ArgumentNullException("Server must be specified.");
         }

@@ -22,9 +22,7 @@ namespace NORLETO.Integra.Mobile.Services
         public Task<IEnumerable<Door>> GetAllDoorsForSite(string siteId)
         {
             string postUrl = string.Format(URLFORMAT_GET_ALL, siteId);
-            string result = ServiceClient.GetStringAsync(postUrl).Result;
-
-            return Task.Factory.StartNew(() => JsonConvert.DeserializeObject<IEnumerable<Door>>(result));
+            return ServiceClient.GetStringAsync(postUrl).ContinueWith(a => JsonConvert.DeserializeObject<IEnumerable<Door>>(a.Result));
         }
 
         public IEnumerable<Door> GetAllSuggestionsForSite(string siteId, string suggestionRequest)
@@ -33,9 +31,11 @@ namespace NORLETO.Integra.Mobile.Services
 
             if (!string.IsNullOrEmpty(siteId))
             {
-                string suggestionUrl = BuildFullUrl(new string[] { ServiceUrl, siteId, suggestionRequest });
+                string serviceUrl = ServiceUrl;
 
-                ReplaceControllerName(ref suggestionUrl);
+                ReplaceControllerName(ref serviceUrl);
+
+                string suggestionUrl = BuildFullUrl(new string[] { serviceUrl, siteId, suggestionRequest });
 
                 string result = ServiceClient.GetStringAsync(suggestionUrl).Result;
                 suggestions = JsonConvert.DeserializeObject<List<Door>>(result);

@@ -33,9 +33,7 @@ namespace NORLETO.Integra.Mobile.Services
                                             string.Join(",", filter.LogGroups)
                                         );
 
-            var result = ServiceClient.GetStringAsync(getUrl).Result;
-
-            return Task.Factory.StartNew(() => JsonConvert.DeserializeObject<IEnumerable<AccessEvent>>(result));
+            return ServiceClient.GetStringAsync(getUrl).ContinueWith(a => JsonConvert.DeserializeObject<IEnumerable<AccessEvent>>(a.Result));
         }
 
         public Task<IEnumerable<AccessEvent>> GetAllEventsForSitePerDoor(string siteId, HistoryFilter filter)
@@ -55,9 +53,7 @@ namespace NORLETO.Integra.Mobile.Services
                                             string.Join(",", filter.LogGroups)
                                         );
 
-            var result = ServiceClient.GetStringAsync(getUrl).Result;
-
-            return Task.Factory.StartNew(() => JsonConvert.DeserializeObject<IEnumerable<AccessEvent>>(result));
+            return ServiceClient.GetStringAsync(getUrl).ContinueWith(a => JsonConvert.DeserializeObject<IEnumerable<AccessEvent>>(a.Result));
         }
     }
 }

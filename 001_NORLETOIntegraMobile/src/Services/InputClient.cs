@@ -22,18 +22,14 @@ namespace NORLETO.Integra.Mobile.Services
         public Task<IEnumerable<Input>> GetAllInputsForSite(string siteId)
         {
             string postUrl = string.Format(URLFORMAT_GET_ALL, siteId);
-            string result = ServiceClient.GetStringAsync(postUrl).Result;
-
-            return Task.Factory.StartNew(() => JsonConvert.DeserializeObject<IEnumerable<Input>>(result));
+            return ServiceClient.GetStringAsync(postUrl).ContinueWith(a => JsonConvert.DeserializeObject<IEnumerable<Input>>(a.Result));
         }
 
         public Task<int> GetInputStatus(string siteId, int inputId)
         {
             string url = string.Format(URLFORMAT_GET_STATUS, siteId, inputId);
 
-            var result = ServiceClient.GetStringAsync(url).Result;
-            
-            return Task.Factory.StartNew(() => JsonConvert.DeserializeObject<int>(result));
+            return ServiceClient.GetStringAsync(url).ContinueWith(a => JsonConvert.DeserializeObject<int>(a.Result));
         }
 
 
@@ -43,9 +39,11 @@ namespace NORLETO.Integra.Mobile.Services
 
             if (!string.IsNullOrEmpty(siteId))
             {
-                string suggestionUrl = BuildFullUrl(new string[] { ServiceUrl, siteId, suggestionRequest });
+                string serviceUrl = ServiceUrl;
 
-                ReplaceControllerName(ref suggestionUrl);
+                ReplaceControllerName(ref serviceUrl);
+
+                string suggestionUrl = BuildFullUrl(new string[] { serviceUrl, siteId, suggestionRequest });
 
                 string result = ServiceClient.GetStringAsync(suggestionUrl).Result;
                 suggestions = JsonConvert.DeserializeObject<List<Input>>(result);
@@ -57,9 +55,11 @@ namespace NORLETO.Integra.Mobile.Services
         {
             string response = string.Empty;
 
-            string uri = string.Format(URLFORMAT_POST_COMMAND, siteId, deviceId, signal);
+            string uri = URLFORMAT_POST_COMMAND;
 
             ReplaceControllerName(ref uri);
+
+            uri = string.Format(uri, siteId, deviceId, signal);
 
             return await ServiceClient.PostAsync(uri, new StringContent(""));
         }

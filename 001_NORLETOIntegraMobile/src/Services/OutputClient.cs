@@ -22,18 +22,14 @@ namespace NORLETO.Integra.Mobile.Services
         public Task<IEnumerable<Output>> GetAllOutputsForSite(string siteId)
         {
             string postUrl = string.Format(URLFORMAT_GET_ALL, siteId);
-            string result = ServiceClient.GetStringAsync(postUrl).Result;
-
-            return Task.Factory.StartNew(() => JsonConvert.DeserializeObject<IEnumerable<Output>>(result));
+            return ServiceClient.GetStringAsync(postUrl).ContinueWith(a => JsonConvert.DeserializeObject<IEnumerable<Output>>(a.Result));
         }
 
         public Task<int> GetOutputStatus(string siteId, int outputId)
         {
             string url = string.Format(URLFORMAT_GET_STATUS, siteId, outputId);
 
-            var result = ServiceClient.GetStringAsync(url).Result;
-            
-            return Task.Factory.StartNew(() => JsonConvert.DeserializeObject<int>(result));
+            return ServiceClient.GetStringAsync(url).ContinueWith(a => JsonConvert.DeserializeObject<int>(a.Result));
         }
 
         public IEnumerable<Output> GetAllSuggestionsForSite(string siteId, string suggestionRequest)
@@ -42,9 +38,11 @@ namespace NORLETO.Integra.Mobile.Services
 
             if (!string.IsNullOrEmpty(siteId))
             {
-                string suggestionUrl = BuildFullUrl(new string[] { ServiceUrl, siteId, suggestionRequest });
+                string serviceUrl = ServiceUrl;
 
-                ReplaceControllerName(ref suggestionUrl);
+                ReplaceControllerName(ref serviceUrl);
+
+                string suggestionUrl = BuildFullUrl(new string[] { serviceUrl, siteId, suggestionRequest });
 
                 string result = ServiceClient.GetStringAsync(suggestionUrl).Result;
                 suggestions = JsonConvert.DeserializeObject<List<Output>>(result);

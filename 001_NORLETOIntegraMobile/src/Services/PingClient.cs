@@ -18,7 +18,7 @@ namespace NORLETO.Integra.Mobile.Services
                                 {
                                     var result = false;
                                     
-                                    if (serviceResult.IsCompleted && !serviceResult.IsFaulted && !serviceResult.IsCanceled)
+                                    if (serviceResult.IsCompleted && !serviceResult.IsFaulted && !serviceResult.IsCanceled && serviceResult.Result.IsSuccessStatusCode)
                                     {
                                         var content = serviceResult.Result.Content.ReadAsStringAsync().Result;
                                         if(!string.IsNullOrEmpty(content))

@@ -21,17 +21,13 @@ namespace NORLETO.Integra.Mobile.Services
         public Task<IEnumerable<Schedule>> GetAllSchedulesForSite(string siteId)
         {
             string getUrl = string.Format(RestRouteTable.Schedule_Get, siteId);
-            string result = ServiceClient.GetStringAsync(getUrl).Result;
-
-            return Task.Factory.StartNew(() => JsonConvert.DeserializeObject<IEnumerable<Schedule>>(result));
+            return ServiceClient.GetStringAsync(getUrl).ContinueWith(a => JsonConvert.DeserializeObject<IEnumerable<Schedule>>(a.Result));
         }
 
         public Task<IEnumerable<Schedule>> GetAllSchedulesWithTimeZoneForSite(string siteId)
         {
             string getUrl = string.Format(RestRouteTable.Schedule_GetWithTimeZones, siteId);
-            string result = ServiceClient.GetStringAsync(getUrl).Result;
-
-            return Task.Factory.StartNew(() => JsonConvert.DeserializeObject<IEnumerable<Schedule>>(result));
+            return ServiceClient.GetStringAsync(getUrl).ContinueWith(a => JsonConvert.DeserializeObject<IEnumerable<Schedule>>(a.Result));
         }
 
         public async Task<ActionResult> Update(string siteId, bool downloadNow, Schedule schedule, CancellationToken ct)

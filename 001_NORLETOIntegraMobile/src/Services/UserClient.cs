@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json;
 using NORLETO.Integra.Mobile.Entities;
 using System.Threading;
@@ -16,7 +17,7 @@ namespace NORLETO.Integra.Mobile.Services
 
         public Task<User> ValidateUser(string userName, string password, string siteId, CancellationToken ct)
         {
-            string validateUrl = string.Format(URLFORMAT_VALIDATE_USER, userName, password, siteId);
+            string validateUrl = string.Format(URLFORMAT_VALIDATE_USER, Uri.EscapeDataString(userName), Uri.EscapeDataString(password), siteId);
 
             return ServiceClient
                     .GetAsync(validateUrl, ct)

@@ -35,14 +35,14 @@ namespace NORLETO.Integra.Mobile.View
 
 		public ScheduleTimeZoneView()
         {
+            // The pickers are created first, since setting _Model pushes its times into them.
+            InitializeComponent();
             // The defaults start at 08:00 and end at 07:00, so the end comes before the start
             // until a period is loaded.
             _Model = new ScheduleView();
             _Model.StartTime = new TimeSpan(8, 0, 0);
             _Model.EndTime = new TimeSpan(7, 0, 0);
-            // This runs before InitializeComponent, while the picker fields may still be unset.
             SetValues();
-            InitializeComponent();
         }
 
         void StartTimeChanged(System.Object sender, System.EventArgs e)

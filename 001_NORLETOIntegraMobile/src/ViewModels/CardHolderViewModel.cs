@@ -46,12 +46,12 @@ namespace NORLETO.Integra.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Raises a change notification only when the value really differs. The setter does not set
-        /// IsDirty, so an expiry date change alone fails the "No modification" update check.
+        /// Raises a change notification and marks the first card dirty only when the value really
+        /// differs.
         /// </summary>
-        public DateTime CardExpiryDate { get => _selectedItem.Cards[0].ExpiryDate; set { if (_selectedItem.Cards[0].ExpiryDate != value) { _selectedItem.Cards[0].ExpiryDate = value; OnPropertyChanged(_observableProperties[(int)ObserverblePropName.ExpiryDate]); } } }
+        public DateTime CardExpiryDate { get => _selectedItem.Cards[0].ExpiryDate; set { if (_selectedItem.Cards[0].ExpiryDate != value) { _selectedItem.Cards[0].ExpiryDate = value; _selectedItem.Cards[0].IsDirty = true; OnPropertyChanged(_observableProperties[(int)ObserverblePropName.ExpiryDate]); } } }
 
-        public string CardNumber { get => _selectedItem.Cards[0].CardNumber; set { if (!string.Equals(_selectedItem.Cards[0].CardNumber, value)) { _selectedItem.Cards[0].CardNumber = value; OnPropertyChanged(_observableProperties[(int)ObserverblePropName.CardNumber]); } } }
+        public string CardNumber { get => _selectedItem.Cards[0].CardNumber; set { if (!string.Equals(_selectedItem.Cards[0].CardNumber, value)) { _selectedItem.Cards[0].CardNumber = value; _selectedItem.Cards[0].IsDirty = true; OnPropertyChanged(_observableProperties[(int)ObserverblePropName.CardNumber]); } } }
 
         /// <summary>
         /// Name is rebuilt as first name, a space, then surname; "Ann" and "Lee" give "Ann Lee".

@@ -38,12 +38,12 @@ namespace NORLETO.Integra.Mobile.ViewModels
         public int AccessLevel { get => _selectedItem.AccessLevel; set { _selectedItem.AccessLevel = value; _selectedItem.IsDirty = true; } }
         public int Status { get => _selectedItem.Status; set { _selectedItem.Status = value; _selectedItem.IsDirty = true; } }
         /// <summary>
-        /// Like CardNumber, this setter raises a notification but does not set IsDirty, so an
-        /// update that changes only the date or number is rejected as "No modification".
+        /// Like CardNumber, this setter raises a notification and sets IsDirty only when the value
+        /// really changes.
         /// </summary>
-        public DateTime ExpiryDate { get => _selectedItem.ExpiryDate; set { if (_selectedItem.ExpiryDate != value) { _selectedItem.ExpiryDate = value; OnPropertyChanged(_observableProperties[(int)ObserverblePropName.ExpiryDate]); } } }
+        public DateTime ExpiryDate { get => _selectedItem.ExpiryDate; set { if (_selectedItem.ExpiryDate != value) { _selectedItem.ExpiryDate = value; _selectedItem.IsDirty = true; OnPropertyChanged(_observableProperties[(int)ObserverblePropName.ExpiryDate]); } } }
 
-        public string CardNumber { get => _selectedItem.CardNumber; set { if (!string.Equals(_selectedItem.CardNumber, value)) { _selectedItem.CardNumber = value; OnPropertyChanged(_observableProperties[(int)ObserverblePropName.CardNumber]); } } }
+        public string CardNumber { get => _selectedItem.CardNumber; set { if (!string.Equals(_selectedItem.CardNumber, value)) { _selectedItem.CardNumber = value; _selectedItem.IsDirty = true; OnPropertyChanged(_observableProperties[(int)ObserverblePropName.CardNumber]); } } }
         public string CardName { get => _selectedItem.CardName; set { _selectedItem.CardName = value; _selectedItem.IsDirty = true; } }
 
         // Defines access to Model entity.
@@ -163,7 +163,7 @@ namespace NORLETO.Integra.Mobile.ViewModels
             ValidateProperty(() =>
             {
                 ErrorFlag = 4;
-                // Only AccessLevel, Status and CardName set IsDirty.
+                // Every setter marks the card dirty; ExpiryDate and CardNumber only on a real change.
                 return _selectedItem != null && !_selectedItem.IsDirty;
             }, "No modification");
         }

@@ -81,20 +81,21 @@ namespace NORLETO.Integra.Mobile.ViewModels
         }
 
         /// <summary>
-        /// The command is not awaited, so the caller returns before the panel replies. IsBusy is
-        /// cleared and IsDirty set when the post completes, including on failure.
+        /// Waits for the panel's reply and tells whether it took the command. IsBusy is cleared
+        /// and IsDirty set when the post completes, including on failure.
         /// </summary>
-        protected void Signal(PanelCommand signal)
+        protected bool Signal(PanelCommand signal)
         {
             IsBusy = true;
 
             var nDoorId = SelectedItem.Id;
 
-            Service.PostCommand(SiteID, nDoorId, signal).ContinueWith(_ =>
+            return Service.PostCommand(SiteID, nDoorId, signal).ContinueWith(a =>
             {
                 IsBusy = false;
                 IsDirty = true;
-            });
+                return a.Status == TaskStatus.RanToCompletion && a.Result.IsSuccessStatusCode;
+            }).Result;
         }
 
         public Task<IEnumerable<Door>> GetDoors()
@@ -102,7 +103,7 @@ namespace NORLETO.Integra.Mobile.ViewModels
             return Service.GetAllDoorsForSite(SiteID).ContinueWith<IEnumerable<Door>>(data =>
             {
                 Doors = data.Result;
-                return Doors;
+                return _doors;
             });
         }
 
@@ -113,9 +114,10 @@ namespace NORLETO.Integra.Mobile.ViewModels
             if (CurrentUser.HasPanelCommandPermission(PanelCommand.LockDoor))
                 return Task.Factory.StartNew(() =>
                 {
-                    Signal(PanelCommand.LockDoor);
-                    // Clears bit 0x10 locally without waiting for the panel, so the shown status
-                    // can differ from the real one until RefreshDoorStatus runs.
+                    if (!Signal(PanelCommand.LockDoor))
+                        return false;
+                    // Clears bit 0x10 locally once the panel took the command, until
+                    // RefreshDoorStatus reads the real status.
                     SelectedItem.Status &= 0xEF;
                     SyncDoorListStatus();
                     return true;
@@ -129,7 +131,8 @@ namespace NORLETO.Integra.Mobile.ViewModels
             if (CurrentUser.HasPanelCommandPermission(PanelCommand.UnlockDoor))
                 return Task.Factory.StartNew(() =>
                 {
-                    Signal(PanelCommand.UnlockDoor);
+                    if (!Signal(PanelCommand.UnlockDoor))
+                        return false;
                     // Sets bit 0x10 locally, the opposite of Lock; for example, status 0x01
                     // becomes 0x11.
                     SelectedItem.Status |= 0x10;
@@ -145,8 +148,7 @@ namespace NORLETO.Integra.Mobile.ViewModels
             if (CurrentUser.HasPanelCommandPermission(PanelCommand.GrantAccess))
                 return Task.Factory.StartNew(() =>
                 {
-                    Signal(PanelCommand.GrantAccess);
-                    return true;
+                    return Signal(PanelCommand.GrantAccess);
                 });
 
             throw new AggregateException("No [GrantAccess] permission.");

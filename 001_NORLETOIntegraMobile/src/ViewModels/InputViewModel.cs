@@ -68,8 +68,8 @@ namespace NORLETO.Integra.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Disarms an armed input and arms a disarmed one. The shown status is read back from the
-        /// server on the main thread once the panel has the command.
+        /// Disarms an armed input and arms a disarmed one, and tells whether the panel took the
+        /// command. The shown status is read back from the server on the main thread afterwards.
         /// </summary>
         public Task<bool> SwitchArmStatus()
         {
@@ -79,11 +79,11 @@ namespace NORLETO.Integra.Mobile.ViewModels
                 return Task.Factory.StartNew(() =>
                 {
                     IsBusy = true;
-                    Service.PostCommand(SiteID, SelectedItem.Id, signal).Wait();
+                    var taken = Service.PostCommand(SiteID, SelectedItem.Id, signal).Result.IsSuccessStatusCode;
                     IsBusy = false;
                     IsDirty = true;
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(RefreshStatus);
-                    return true;
+                    return taken;
                 });
 
             throw new AggregateException($"No [{signal}] permission.");

@@ -68,8 +68,8 @@ namespace NORLETO.Integra.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Turns off an output that is on and turns on one that is off. The shown status is read back from the
-        /// server on the main thread once the panel has the command.
+        /// Turns off an output that is on and turns on one that is off, and tells whether the panel took the
+        /// command. The shown status is read back from the server on the main thread afterwards.
         /// </summary>
         public Task<bool> SwitchStatus()
         {
@@ -79,11 +79,11 @@ namespace NORLETO.Integra.Mobile.ViewModels
                 return Task.Factory.StartNew(() =>
                 {
                     IsBusy = true;
-                    Service.PostCommand(SiteID, SelectedItem.Id, signal).Wait();
+                    var taken = Service.PostCommand(SiteID, SelectedItem.Id, signal).Result.IsSuccessStatusCode;
                     IsBusy = false;
                     IsDirty = true;
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(RefreshStauts);
-                    return true;
+                    return taken;
                 });
 
             throw new AggregateException($"No [{signal}] permission.");
