@@ -192,6 +192,7 @@ namespace NORLETO.Integra.Mobile
                     if (IsLicensedAndRegisterd) {
                         var cts = new CancellationTokenSource(AppCache.Instance.CancellationTriggerTime);
                         _vmLogin.LoginAsync(cts.Token).ContinueWith((t1) => {
+                            cts.Dispose();
                             if (t1.IsFaulted)
                             {
                                 //login-error handling
@@ -276,7 +277,7 @@ namespace NORLETO.Integra.Mobile
                 _vmServer.ValidateInput();
                 if (_vmServer.IsValid) {
                     //async server ping
-                    var cts = new CancellationTokenSource(AppCache.Instance.CancellationTriggerTime);
+                    using var cts = new CancellationTokenSource(AppCache.Instance.CancellationTriggerTime);
                     var task = Task.Run(() => _vmServer.PingAsync(cts.Token));
                     CanPingServer = task.Result;
                 }

@@ -18,7 +18,7 @@ namespace NORLETO.Integra.Mobile.Services
     public class BaseServiceClient : IDisposable
     {
         public const string REG_SERVER_NAME = "";
-        public const string REG_SERVER_IP = @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)(\.|$)){4}\b";
+        public const string REG_SERVER_IP = @"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)(\.(?!$)|$)){4}$";
         public const string MIME_JSON = "application/json";
         public const string DIVIDER = "/";
         /// <summary>
@@ -100,12 +100,11 @@ namespace NORLETO.Integra.Mobile.Services
         protected virtual Task<IEnumerable<T>> GetAsJsonAsync<T>(CancellationToken ct, string uriFormat, params object[] args)
         {
             var url = string.Format(uriFormat, args);
-            // The token is accepted but not passed to the request or the task, so it has no effect
-            // here.
+            // The token cancels the returned task; the request itself takes no token here.
             return this.ServiceClient.GetStringAsync(url).ContinueWith((a) =>
             {
                 return JsonConvert.DeserializeObject<IEnumerable<T>>(a.Result);
-            });
+            }, ct);
         }
         #region POST
         protected virtual Task<ActionResult> PostAsJsonAsync<T>(string uri, T data, CancellationToken ct)

@@ -17,6 +17,7 @@ namespace NORLETO.Integra.Mobile.Services
                 .ContinueWith((serviceResult) => 
                                 {
                                     var result = false;
+                                    using var response = serviceResult.Status == TaskStatus.RanToCompletion ? serviceResult.Result : null;
                                     
                                     if (serviceResult.IsCompleted && !serviceResult.IsFaulted && !serviceResult.IsCanceled && serviceResult.Result.IsSuccessStatusCode)
                                     {

@@ -24,7 +24,8 @@ namespace NORLETO.Integra.Mobile.Services
                     .ContinueWith((serviceResult) => 
                                     {
                                         User result = null;
-                                        if (serviceResult.IsCompleted && !serviceResult.IsFaulted && !serviceResult.IsCanceled)
+                                        using var response = serviceResult.Status == TaskStatus.RanToCompletion ? serviceResult.Result : null;
+                                        if (serviceResult.IsCompleted && !serviceResult.IsFaulted && !serviceResult.IsCanceled && serviceResult.Result.IsSuccessStatusCode)
                                         {
                                             var content = serviceResult.Result.Content.ReadAsStringAsync().Result;
                                             if (!string.IsNullOrEmpty(content))
