@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using NORLETO.Integra.Mobile.Common;
 using NORLETO.Integra.Mobile.Entities;
 using static NORLETO.Integra.Mobile.Services.ClientContext;
 using NORLETO.Integra.Mobile.ViewModels;
@@ -171,17 +172,17 @@ namespace NORLETO.Integra.Mobile.Core
 		{
 			// Sites are only restored when a ServerConfig key exists, even if a Sites key was
 			// saved separately.
-			if (Xamarin.Forms.Application.Current.Properties.ContainsKey("ServerConfig"))
+			if (Xamarin.Forms.Application.Current.Properties.ContainsKey(ConfigKeys.SERVER_CONFIG))
 			{
-				var dataJson = Xamarin.Forms.Application.Current.Properties["ServerConfig"] as string;
+				var dataJson = Xamarin.Forms.Application.Current.Properties[ConfigKeys.SERVER_CONFIG] as string;
 				if (!string.IsNullOrEmpty(dataJson))
 				{
 					this.ServerConfig = JsonConvert.DeserializeObject<ServerViewModel>(dataJson);
 				}
 
-				if (Xamarin.Forms.Application.Current.Properties.ContainsKey("Sites"))
+				if (Xamarin.Forms.Application.Current.Properties.ContainsKey(ConfigKeys.SITES))
 				{
-					var sitesJson = Xamarin.Forms.Application.Current.Properties["Sites"] as string;
+					var sitesJson = Xamarin.Forms.Application.Current.Properties[ConfigKeys.SITES] as string;
 					if (!string.IsNullOrEmpty(sitesJson))
 					{
 						Sites = JsonConvert.DeserializeObject<string[]>(sitesJson);
@@ -192,8 +193,8 @@ namespace NORLETO.Integra.Mobile.Core
 
 		public void SaveConfigs()
 		{
-			Xamarin.Forms.Application.Current.Properties["ServerConfig"] = JsonConvert.SerializeObject(ServerConfig);
-			Xamarin.Forms.Application.Current.Properties["Sites"] = JsonConvert.SerializeObject(Sites);
+			Xamarin.Forms.Application.Current.Properties[ConfigKeys.SERVER_CONFIG] = JsonConvert.SerializeObject(ServerConfig);
+			Xamarin.Forms.Application.Current.Properties[ConfigKeys.SITES] = JsonConvert.SerializeObject(Sites);
 			// The save is started but not awaited, so the properties may not yet be written when
 			// this returns.
 			Xamarin.Forms.Application.Current.SavePropertiesAsync();
@@ -205,9 +206,9 @@ namespace NORLETO.Integra.Mobile.Core
 
 		internal void LoadAuthStatus()
 		{
-			if (Xamarin.Forms.Application.Current.Properties.ContainsKey("CurrentUser"))
+			if (Xamarin.Forms.Application.Current.Properties.ContainsKey(ConfigKeys.CURRENT_USER))
 			{
-				var userJson = Xamarin.Forms.Application.Current.Properties["CurrentUser"] as string;
+				var userJson = Xamarin.Forms.Application.Current.Properties[ConfigKeys.CURRENT_USER] as string;
 				if (!string.IsNullOrEmpty(userJson))
 				{
 					CurrentUser = JsonConvert.DeserializeObject<User>(userJson);
@@ -222,7 +223,7 @@ namespace NORLETO.Integra.Mobile.Core
 			if (CurrentUser != null)
 			{
 				var userJson = JsonConvert.SerializeObject(CurrentUser);
-				Xamarin.Forms.Application.Current.Properties["CurrentUser"] = userJson;
+				Xamarin.Forms.Application.Current.Properties[ConfigKeys.CURRENT_USER] = userJson;
 				Xamarin.Forms.Application.Current.SavePropertiesAsync();
 			}
 		}
@@ -241,7 +242,7 @@ namespace NORLETO.Integra.Mobile.Core
 				if (servers.Count > 0)
 				{
 					var serversJson = JsonConvert.SerializeObject(servers);
-					Xamarin.Forms.Application.Current.Properties["ServerSuggestions"] = serversJson;
+					Xamarin.Forms.Application.Current.Properties[ConfigKeys.SERVER_SUGGEESTIONS] = serversJson;
 					Xamarin.Forms.Application.Current.SavePropertiesAsync();
 				}
 			}
@@ -250,9 +251,9 @@ namespace NORLETO.Integra.Mobile.Core
 		internal List<ServerSuggestion> LoadServerSuggestions()
 		{
 			var result = new List<ServerSuggestion>();
-			if (Xamarin.Forms.Application.Current.Properties.ContainsKey("ServerSuggestions"))
+			if (Xamarin.Forms.Application.Current.Properties.ContainsKey(ConfigKeys.SERVER_SUGGEESTIONS))
 			{
-				var serversJson = Xamarin.Forms.Application.Current.Properties["ServerSuggestions"] as string;
+				var serversJson = Xamarin.Forms.Application.Current.Properties[ConfigKeys.SERVER_SUGGEESTIONS] as string;
 				if (!string.IsNullOrEmpty(serversJson))
 				{
 					// Returns an empty list when nothing is stored, so callers can add to it
@@ -312,7 +313,7 @@ namespace NORLETO.Integra.Mobile.Core
             {
                 // Stored newest first; LoadLoginHistories sorts again so older stored orders still
                 // read correctly.
-                Xamarin.Forms.Application.Current.Properties["LoginHistory"] = JsonConvert.SerializeObject(histories.OrderByDescending(h => h.DateTime));
+                Xamarin.Forms.Application.Current.Properties[ConfigKeys.LOGIN_HISTORY] = JsonConvert.SerializeObject(histories.OrderByDescending(h => h.DateTime));
                 Xamarin.Forms.Application.Current.SavePropertiesAsync();
             }
 		}
@@ -321,9 +322,9 @@ namespace NORLETO.Integra.Mobile.Core
 		{
             // load database of LoginHistory
             var result = new List<LoginHistory>();
-			if (Xamarin.Forms.Application.Current.Properties.ContainsKey("LoginHistory"))
+			if (Xamarin.Forms.Application.Current.Properties.ContainsKey(ConfigKeys.LOGIN_HISTORY))
 			{
-				var historyListJson = Xamarin.Forms.Application.Current.Properties["LoginHistory"] as string;
+				var historyListJson = Xamarin.Forms.Application.Current.Properties[ConfigKeys.LOGIN_HISTORY] as string;
 				if (!string.IsNullOrEmpty(historyListJson))
                 {
                     result = JsonConvert.DeserializeObject<List<LoginHistory>>(historyListJson).OrderByDescending(h => h.DateTime).ToList();
