@@ -10,7 +10,7 @@ namespace NORLETO.Integra.Mobile.Services
     /// </summary>
     public class AccessLevelClient : BaseServiceClient
     {
-        private const string URLFORMAT_GET_ALL = "api/al/{0}";
+        private const string URLFORMAT_GET_ALL = RestRouteTable.AccessLevel_Get;
 
         internal AccessLevelClient(string baseUri) : base(baseUri)
         {

@@ -21,7 +21,7 @@ namespace NORLETO.Integra.Mobile.Services
         {
             // The format arguments fill {0} with siteId, giving for example "api/area/5" relative
             // to the base address.
-            return GetAsJsonAsync<Area>("api/area/{0}", siteId);
+            return GetAsJsonAsync<Area>(RestRouteTable.Area_Get, siteId);
         }
     }
 }

@@ -15,10 +15,10 @@ namespace NORLETO.Integra.Mobile.Services
     /// </summary>
     public class CardClient : BaseServiceClient
     {
-        private const string URLFORMAT_CREATE_CARD = @"api/c/{0}";
-        private const string URLFORMAT_GET_CARDS = @"api/c/{0}/{1}";
-        private const string URLFORMAT_EXISTS_CARD = @"api/c/ex/{0}/{1}";
-        private const string URLFORMAT_GET_CARD_NUMBERS = @"api/c/sg/{0}/{1}";
+        private const string URLFORMAT_CREATE_CARD = RestRouteTable.Card_Post;
+        private const string URLFORMAT_GET_CARDS = RestRouteTable.Card_Get;
+        private const string URLFORMAT_EXISTS_CARD = RestRouteTable.Card_ExistsCardNumber;
+        private const string URLFORMAT_GET_CARD_NUMBERS = RestRouteTable.Card_GetSuggestions;
         private const string URLFORMAT_UPDATE_CARD = @"api/c/u/{0}";
 
         public CardClient(string baseUri) : base(baseUri)

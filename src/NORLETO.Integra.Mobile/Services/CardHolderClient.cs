@@ -17,15 +17,15 @@ namespace NORLETO.Integra.Mobile.Services
     /// </summary>
     public class CardHolderClient : BaseServiceClient
     {
-        private const string URLFORMAT_CREATE_CARD = @"api/ch/{0}";
+        private const string URLFORMAT_CREATE_CARD = RestRouteTable.CardHolder_Post;
         /// <summary>
         /// Same route as creation: a GET here lists, a POST in CreateCardHolder creates.
         /// </summary>
-        private const string URLFORMAT_GET_ALL = @"api/ch/{0}";
-        private const string URLFORMAT_GET_SUGGESTION_BY_LNAME = @"api/ch/sg/{0}/{1}/ln";
-        private const string URLFORMAT_GET_SUGGESTION_BY_FNAME = @"api/ch/sg/{0}/{1}/fn";
-        private const string URLFORMAT_GET_BY_NUMBER = @"api/ch/{0}/{1}";
-        private const string URLFORMAT_UPDATE_CARD = @"api/ch/upd/{0}";
+        private const string URLFORMAT_GET_ALL = RestRouteTable.CardHolder_Get;
+        private const string URLFORMAT_GET_SUGGESTION_BY_LNAME = RestRouteTable.CardHolder_GetLastNameSuggestions;
+        private const string URLFORMAT_GET_SUGGESTION_BY_FNAME = RestRouteTable.CardHolder_GetFirstNameSuggestions;
+        private const string URLFORMAT_GET_BY_NUMBER = RestRouteTable.CardHolder_GetByCardNumber;
+        private const string URLFORMAT_UPDATE_CARD = RestRouteTable.CardHolder_UpdateCardHolder;
         /// <summary>
         /// c'tor
         /// </summary>

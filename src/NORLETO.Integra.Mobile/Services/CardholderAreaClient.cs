@@ -16,15 +16,15 @@ namespace NORLETO.Integra.Mobile.Services
         public Task<IEnumerable<CardholderArea>> GetAllCardsInArea(string siteId, int area)
         {
             // The area id fills the second segment, e.g. site "5", area 3 gives "api/cardlog/5/3".
-            return GetAsJsonAsync<CardholderArea>("api/cardlog/{0}/{1}", siteId, area);
+            return GetAsJsonAsync<CardholderArea>(RestRouteTable.AllCardsInArea_Get, siteId, area);
         }
         public Task<IEnumerable<CardholderArea>> GetCardInArea(string siteId, string cardnumber)
         {
-            return GetAsJsonAsync<CardholderArea>("api/cardlogcard/{0}/{1}", siteId, cardnumber);
+            return GetAsJsonAsync<CardholderArea>(RestRouteTable.CardInArea_Get, siteId, cardnumber);
         }
         public Task<IEnumerable<CardholderArea>> GetCardholderInArea(string siteId, string cardholderid)
         {
-            return GetAsJsonAsync<CardholderArea>("api/cardlogcardholder/{0}/{1}", siteId, cardholderid);
+            return GetAsJsonAsync<CardholderArea>(RestRouteTable.CardholderInArea_Get, siteId, cardholderid);
         }
     }
 }
