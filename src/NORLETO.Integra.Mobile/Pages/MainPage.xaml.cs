@@ -25,7 +25,7 @@ namespace NORLETO.Integra.Mobile.Pages
 
             InitializeComponent();
 
-            this.Title = "Integra - AxiomLite Mobile - " + AppCache.Instance.SiteId;
+            this.Title = Strings.app_name + " - " + AppCache.Instance.SiteId;
 
             //Setup Buttons
             SetupButtons();

@@ -113,14 +113,14 @@ namespace NORLETO.Integra.Mobile.ViewModels
 
             ValidateProperty(() =>
             {
-                ErrorFlag = 1;
+                ErrorFlag = Flags.CardNumber;
                 return string.IsNullOrEmpty(CardNumber);
             }, "Empty card number");
             if (!IsValid) return;
 
             ValidateProperty(() =>
             {
-                ErrorFlag = 2;
+                ErrorFlag = Flags.CardName;
                 return string.IsNullOrEmpty(CardName);
             }, "Empty card name");
             if (!IsValid) return;
@@ -128,14 +128,14 @@ namespace NORLETO.Integra.Mobile.ViewModels
             // Flag 3 is skipped here, so flag values stay aligned with the cardholder validation.
             ValidateProperty(() =>
             {
-                ErrorFlag = 4;
+                ErrorFlag = Flags.CardNumberUnique;
                 return ClientContext.CardService.CheckCardNumber(CardNumber, SiteID);
             }, "CardNumber already exists");
             if (!IsValid) return;
 
             ValidateProperty(() =>
             {
-                ErrorFlag = 5;
+                ErrorFlag = Flags.CardNumberInvalid;
                 long cn;
                 return !long.TryParse(CardNumber, out cn);
             }, "Invalid number");
@@ -148,14 +148,14 @@ namespace NORLETO.Integra.Mobile.ViewModels
 
             ValidateProperty(() =>
             {
-                ErrorFlag = 1;
+                ErrorFlag = Flags.CardNumber;
                 return string.IsNullOrEmpty(CardNumber);
             }, "Empty card number");
             if (!IsValid) return;
 
             ValidateProperty(() =>
             {
-                ErrorFlag = 2;
+                ErrorFlag = Flags.CardName;
                 return string.IsNullOrEmpty(CardName);
             }, "Empty card name");
             if (!IsValid) return;

@@ -135,7 +135,7 @@ namespace NORLETO.Integra.Mobile.ViewModels
                         return false;
                     // Sets bit 0x10 locally, the opposite of Lock; for example, status 0x01
                     // becomes 0x11.
-                    SelectedItem.Status |= 0x10;
+                    SelectedItem.Status |= (int)DoorStatusEnum.LockStatus;
                     SyncDoorListStatus();
                     return true;
                 });
