@@ -39,7 +39,7 @@ namespace NORLETO.Integra.Mobile.Entities
             if (status != -1)
             {
                 // Only the low 8 bits decide the icon.
-                int ls = (int)status & 0xff;
+                int ls = status & 0xff;
                 // Compared against the whole low byte, so the Unknown value must match exactly to
                 // give grey.
                 if (ls == (int)InputStatusEnum.Unknown)
@@ -82,7 +82,7 @@ namespace NORLETO.Integra.Mobile.Entities
             {
                 // Exact match on the whole value; an Unknown with high bits set falls through to
                 // the armed or disarmed checks below.
-                if ((int)status == (int)InputStatusEnum.Unknown)
+                if (status == (int)InputStatusEnum.Unknown)
                     text = Strings.Status_Unknown;
                 else if ((status & (int)InputStatusEnum.Disarmed) == 0)
                 {

@@ -64,7 +64,7 @@ namespace NORLETO.Integra.Mobile.Pages
             if (item != null) {
 		AppCache.Instance.CurrentArea = item;
 		// The area ID is passed boxed as an object, and the third argument is the heading text.
-		Navigation.PushAsync(new CardholderAreaListPage(0, (Object)item.AreaID, "Area: " + item.AreaName));
+		Navigation.PushAsync(new CardholderAreaListPage(0, item.AreaID, "Area: " + item.AreaName));
             }
 	}
 	 
