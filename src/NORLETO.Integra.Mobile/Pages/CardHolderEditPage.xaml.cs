@@ -182,7 +182,7 @@ namespace NORLETO.Integra.Mobile.Pages
             // The access level is resolved by name, case-insensitively, rather than by index, so
             // it matches the name list shown in the picker. A null SelectedItem makes ToString
             // throw; OnBtnDownload catches it as an unknown error.
-            _vm.AccessLevel = (AppCache.Instance.AccessLevels.FirstOrDefault(a => a.ALName.Equals(dropAccessLevel.SelectedItem.ToString(), StringComparison.CurrentCultureIgnoreCase)).ALNumber);
+            _vm.AccessLevel = AppCache.Instance.AccessLevels.FirstOrDefault(a => a.ALName.Equals(dropAccessLevel.SelectedItem.ToString(), StringComparison.CurrentCultureIgnoreCase)).ALNumber;
             // Status is stored as the picker index, so this relies on CardStatus names listed by
             // Enum.GetNames lining up with the int values 0..n-1.
             _vm.Status = dropStatus.SelectedIndex;
@@ -203,12 +203,11 @@ namespace NORLETO.Integra.Mobile.Pages
                 // The source cancels itself after CancellationTriggerTime, which bounds how long
                 // the commit may run.
                 CancellationTokenSource tokenSource = new CancellationTokenSource(AppCache.Instance.CancellationTriggerTime);
-                var cancelToken = tokenSource.Token;
 
                 // The continuation runs off the UI thread, so every branch marshals back with
                 // BeginInvokeOnMainThread before touching controls. It runs however the commit
                 // ends, so a timeout takes the canceled branch.
-                _vm.Commit(cancelToken).ContinueWith((a) =>
+                _vm.Commit(tokenSource.Token).ContinueWith((a) =>
                 {
                     tokenSource.Dispose();
                     if (a.IsFaulted)

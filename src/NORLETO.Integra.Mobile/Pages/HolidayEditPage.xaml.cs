@@ -120,7 +120,7 @@ namespace NORLETO.Integra.Mobile.Pages
 				// The token cancels after 500 ms; the continuation runs on completion, cancellation
 				// or fault alike, and the page is popped only when the server took the change.
 				var token = new CancellationTokenSource(500);
-				var commitTask = _vm.Commit(token.Token).ContinueWith((a) =>
+				_vm.Commit(token.Token).ContinueWith((a) =>
 				{
 					// The continuation runs off the UI thread, so this sleep holds the spinner for
 					// one second without freezing the screen; UI changes must go through

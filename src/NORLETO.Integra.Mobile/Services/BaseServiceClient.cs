@@ -112,7 +112,7 @@ namespace NORLETO.Integra.Mobile.Services
             var json = JsonConvert.SerializeObject(data);
             var content = new StringContent(json, Encoding.UTF8, MIME_JSON);
             // A non-success HTTP status is reported as a failure with the status as its ErrorCode.
-            var r = this.ServiceClient.PostAsync(uri, content, ct).ContinueWith<ActionResult>((a) =>
+            return this.ServiceClient.PostAsync(uri, content, ct).ContinueWith<ActionResult>((a) =>
             {
                 // ErrorCode 1 is a fault, 2 a cancellation, the HTTP status an answer that is not a
                 // success, 0 completion, and 3 any other state.
@@ -127,7 +127,6 @@ namespace NORLETO.Integra.Mobile.Services
                 else
                     return new ActionResult() { Succeeded = false, ErrorCode = 3, ErrorMessage = "UnknownError" };
             }, ct);
-            return r;
         }
         protected virtual Task<ActionResult> PostAsJsonAsync<T>(T data, CancellationToken ct, string uriFormat, params object[] args)
         {
@@ -140,7 +139,7 @@ namespace NORLETO.Integra.Mobile.Services
         protected virtual Task<ActionResult> PostEmptyAsync<T>(string uri, CancellationToken ct)
         {
             HttpContent content = new StringContent(string.Empty, Encoding.UTF8, MIME_JSON);
-            var r = this.ServiceClient.PostAsync(uri, content, ct).ContinueWith<ActionResult>((a) =>
+            return this.ServiceClient.PostAsync(uri, content, ct).ContinueWith<ActionResult>((a) =>
             {
                 if (a.IsFaulted)
                     return new ActionResult() { Succeeded = false, ErrorCode = 1, ErrorMessage = a.Exception.ToString() };
@@ -153,14 +152,13 @@ namespace NORLETO.Integra.Mobile.Services
                 else
                     return new ActionResult() { Succeeded = false, ErrorCode = 3, ErrorMessage = "UnknownError" };
             }, ct);
-            return r;
         }
         protected virtual Task<ActionResult> PostEmptyAsync<T>(CancellationToken ct, string uriFormat, params object[] args)
         {
             HttpContent content = new StringContent(string.Empty, Encoding.UTF8, MIME_JSON);
             var uri = string.Format(uriFormat, args);
 
-            var r = this.ServiceClient.PostAsync(uri, content, ct).ContinueWith<ActionResult>((a) =>
+            return this.ServiceClient.PostAsync(uri, content, ct).ContinueWith<ActionResult>((a) =>
             {
                 if (a.IsFaulted)
                     return new ActionResult() { Succeeded = false, ErrorCode = 1, ErrorMessage = a.Exception.ToString() };
@@ -173,7 +171,6 @@ namespace NORLETO.Integra.Mobile.Services
                 else
                     return new ActionResult() { Succeeded = false, ErrorCode = 3, ErrorMessage = "UnknownError" };
             }, ct);
-            return r;
         }
         #endregion
         #region PUT
@@ -181,7 +178,7 @@ namespace NORLETO.Integra.Mobile.Services
         {
             var json = JsonConvert.SerializeObject(data);
             var content = new StringContent(json, Encoding.UTF8, MIME_JSON);
-            var r = this.ServiceClient.PutAsync(uri, content, ct).ContinueWith<ActionResult>((a) =>
+            return this.ServiceClient.PutAsync(uri, content, ct).ContinueWith<ActionResult>((a) =>
             {
                 if (a.IsFaulted)
                     return new ActionResult() { Succeeded = false, ErrorCode = 1, ErrorMessage = a.Exception.ToString() };
@@ -194,7 +191,6 @@ namespace NORLETO.Integra.Mobile.Services
                 else
                     return new ActionResult() { Succeeded = false, ErrorCode = 3, ErrorMessage = "UnknownError" };
             }, ct);
-            return r;
         }
         #endregion
         #endregion

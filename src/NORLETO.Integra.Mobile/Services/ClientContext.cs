@@ -55,8 +55,7 @@ namespace NORLETO.Integra.Mobile.Services
                 // Every access creates a new client with its own HttpClient, so callers own it and
                 // should dispose it.
                 CheckContext();
-                CardholderAreaClient svc = new CardholderAreaClient(BaseServiceUri);
-                return svc;
+                return new CardholderAreaClient(BaseServiceUri);
             }
         }
         /// <summary>
@@ -67,8 +66,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                AreaClient svc = new AreaClient(BaseServiceUri);
-                return svc;
+                return new AreaClient(BaseServiceUri);
             }
         }
         /// <summary>
@@ -79,8 +77,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                AccessLevelClient svc = new AccessLevelClient(BaseServiceUri);
-                return svc;
+                return new AccessLevelClient(BaseServiceUri);
             }
         }
 
@@ -92,8 +89,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                CardClient svc = new CardClient(BaseServiceUri);
-                return svc;
+                return new CardClient(BaseServiceUri);
             }
         }
         /// <summary>
@@ -104,8 +100,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                CardHolderClient svc = new CardHolderClient(BaseServiceUri);
-                return svc;
+                return new CardHolderClient(BaseServiceUri);
             }
         }
         /// <summary>
@@ -116,8 +111,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                DoorClient svc = new DoorClient(BaseServiceUri);
-                return svc;
+                return new DoorClient(BaseServiceUri);
             }
         }
 
@@ -129,8 +123,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                HistoryClient svc = new HistoryClient(BaseServiceUri);
-                return svc;
+                return new HistoryClient(BaseServiceUri);
             }
         }
         /// <summary>
@@ -141,8 +134,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                HolidayClient svc = new HolidayClient(BaseServiceUri);
-                return svc;
+                return new HolidayClient(BaseServiceUri);
             }
         }
         /// <summary>
@@ -153,8 +145,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                InputClient svc = new InputClient(BaseServiceUri);
-                return svc;
+                return new InputClient(BaseServiceUri);
             }
         }
         /// <summary>
@@ -165,8 +156,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                OutputClient svc = new OutputClient(BaseServiceUri);
-                return svc;
+                return new OutputClient(BaseServiceUri);
             }
         }
         /// <summary>
@@ -177,8 +167,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                PingClient svc = new PingClient(BaseServiceUri);
-                return svc;
+                return new PingClient(BaseServiceUri);
             }
         }
         /// <summary>
@@ -189,8 +178,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                ScheduleClient svc = new ScheduleClient(BaseServiceUri);
-                return svc;
+                return new ScheduleClient(BaseServiceUri);
             }
         }
 
@@ -202,8 +190,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                SiteClient svc = new SiteClient(BaseServiceUri);
-                return svc;
+                return new SiteClient(BaseServiceUri);
             }
         }
         /// <summary>
@@ -214,8 +201,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                SystemSettingClient svc = new SystemSettingClient(BaseServiceUri);
-                return svc;
+                return new SystemSettingClient(BaseServiceUri);
             }
         }
         /// <summary>
@@ -226,8 +212,7 @@ namespace NORLETO.Integra.Mobile.Services
             get
             {
                 CheckContext();
-                UserClient svc = new UserClient(BaseServiceUri);
-                return svc;
+                return new UserClient(BaseServiceUri);
             }
         }
     }

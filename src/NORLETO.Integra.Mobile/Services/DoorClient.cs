@@ -45,8 +45,6 @@ namespace NORLETO.Integra.Mobile.Services
 
         public async Task<HttpResponseMessage> PostCommand(string siteId, int deviceId, PanelCommand signal)
         {
-            string response = string.Empty;
-
             string uri = string.Format(URLFORMAT_POST_COMMAND, siteId, deviceId, (int)signal);
 
             return await ServiceClient.PostAsync(uri, new StringContent(""));

@@ -53,8 +53,6 @@ namespace NORLETO.Integra.Mobile.Services
 
         public async Task<HttpResponseMessage> PostCommand(string siteId, int deviceId, PanelCommand signal)
         {
-            string response = string.Empty;
-
             string uri = URLFORMAT_POST_COMMAND;
 
             ReplaceControllerName(ref uri);

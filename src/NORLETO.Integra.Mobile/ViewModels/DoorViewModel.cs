@@ -88,9 +88,7 @@ namespace NORLETO.Integra.Mobile.ViewModels
         {
             IsBusy = true;
 
-            var nDoorId = SelectedItem.Id;
-
-            return Service.PostCommand(SiteID, nDoorId, signal).ContinueWith(a =>
+            return Service.PostCommand(SiteID, SelectedItem.Id, signal).ContinueWith(a =>
             {
                 IsBusy = false;
                 IsDirty = true;

@@ -77,8 +77,7 @@ namespace NORLETO.Integra.Mobile.ViewModels
                 ErrorFlag = 2;
                 // Blocks on the service call. The holiday number goes with the name, so the lookup
                 // can tell this holiday apart from another one with the same name.
-                var exists = Service.ExistsHoliday(SiteID, Model.HolidayName, Model.HolidayNumber).Result;
-                return exists;
+                return Service.ExistsHoliday(SiteID, Model.HolidayName, Model.HolidayNumber).Result;
             }, "Duplicate holiday name!");
             if (!IsValid) return;
 
@@ -108,8 +107,7 @@ namespace NORLETO.Integra.Mobile.ViewModels
             ValidateProperty(() =>
             {
                 ErrorFlag = 2;
-                var exists = Service.ExistsHoliday(SiteID, Model.HolidayName, Model.HolidayNumber).Result;
-                return exists;
+                return Service.ExistsHoliday(SiteID, Model.HolidayName, Model.HolidayNumber).Result;
             }, "Duplicate holiday name!");
             if (!IsValid) return;
 
