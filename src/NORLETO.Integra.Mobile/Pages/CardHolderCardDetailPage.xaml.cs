@@ -16,7 +16,7 @@ namespace NORLETO.Integra.Mobile.Pages
 	public partial class CardHolderCardDetailPage : ContentPage
 	{
 		private CardViewModel _vm;
-		Dictionary<int, int> AccessLevelIndexToAccessLevel;
+		Dictionary<int, int> AccessLevelNumberToIndex;
 
 		bool CanReadWriteCard
 		{
@@ -48,7 +48,7 @@ namespace NORLETO.Integra.Mobile.Pages
 				// The map turns an access-level number into its position in the picker list, which
 				// follows the order of AppCache.Instance.AccessLevels. A number missing from the
 				// map throws KeyNotFoundException here.
-				dropAccessLevel.SelectedIndex = AccessLevelIndexToAccessLevel[_vm.AccessLevel];
+				dropAccessLevel.SelectedIndex = AccessLevelNumberToIndex[_vm.AccessLevel];
 				// The status picker lists Enum.GetNames(CardStatus) in declaration order, so this
 				// index equals the enum value only while those values run 0, 1, 2 and so on.
 				dropStatus.SelectedIndex = _vm.Status;
@@ -77,14 +77,14 @@ namespace NORLETO.Integra.Mobile.Pages
 			try
 			{
 				var accessLevels = AppCache.Instance.AccessLevels.AsEnumerable().Select(i => i.ALName).ToArray();
-				AccessLevelIndexToAccessLevel = new Dictionary<int, int>();
+				AccessLevelNumberToIndex = new Dictionary<int, int>();
 
 				for (int i = 0; i < accessLevels.Length; i++)
 				{
 					// Keys are ALNumber and values are list positions, e.g. levels [ALNumber 5,
 					// ALNumber 2] give {5:0, 2:1}. Levels are taken by position, so a name that
 					// appears twice keeps both numbers.
-					AccessLevelIndexToAccessLevel.Add(AppCache.Instance.AccessLevels.ElementAt(i).ALNumber, i);
+					AccessLevelNumberToIndex.Add(AppCache.Instance.AccessLevels.ElementAt(i).ALNumber, i);
 				}
 			}
 			catch (Exception)

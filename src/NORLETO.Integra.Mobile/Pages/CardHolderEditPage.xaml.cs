@@ -16,7 +16,7 @@ namespace NORLETO.Integra.Mobile.Pages
     public partial class CardHolderEditPage : ContentPage
     {
         private CardHolderViewModel _vm;
-        private Dictionary<int, int> AccessLevelIndexToAccessLevel;
+        private Dictionary<int, int> AccessLevelNumberToIndex;
 
         private bool CanReadWriteCardHolder { get { return AppCache.Instance.CurrentUser.CanReadWriteModule(DatabaseModule.CardHolders); } }
         private bool CanReadWriteCard { get { return AppCache.Instance.CurrentUser.CanReadWriteModule(DatabaseModule.Cards); } }
@@ -45,7 +45,7 @@ namespace NORLETO.Integra.Mobile.Pages
                 // The map is keyed by ALNumber and yields the picker index, because the picker
                 // lists names in AppCache order. An AccessLevel missing from the cache throws
                 // KeyNotFoundException here.
-                dropAccessLevel.SelectedIndex = AccessLevelIndexToAccessLevel[_vm.AccessLevel];
+                dropAccessLevel.SelectedIndex = AccessLevelNumberToIndex[_vm.AccessLevel];
                 dropStatus.SelectedIndex = _vm.Status;
             }
             else 
@@ -80,11 +80,11 @@ namespace NORLETO.Integra.Mobile.Pages
                 // Two access levels with the same ALNumber make Add throw, which lands in the
                 // catch below. Levels are taken by position, so repeated names keep their own
                 // numbers.
-                AccessLevelIndexToAccessLevel = new Dictionary<int, int>();
+                AccessLevelNumberToIndex = new Dictionary<int, int>();
 
                 for (int i = 0; i < accessLevels.Length; i++)
                 {
-                    AccessLevelIndexToAccessLevel.Add(
+                    AccessLevelNumberToIndex.Add(
                         AppCache.Instance.AccessLevels.ElementAt(i)
                         .ALNumber, i);
                 }
