@@ -5,7 +5,7 @@ using Xunit;
 namespace NORLETO.Integra.Mobile.Tests
 {
     /// <summary>
-    /// Jobs 8 to 10: a card's history, who is in which area, and where a person is.
+    /// A card's history, who is in which area, and where a person is.
     /// </summary>
     public class AreaAndHistoryTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace NORLETO.Integra.Mobile.Tests
 {
     /// <summary>
-    /// Jobs 3 to 7: the main menu, card holder search, create and update, and a holder's cards.
+    /// The main menu, card holder search, create and update, and a holder's cards.
     /// </summary>
     public class CardHolderTests
     {

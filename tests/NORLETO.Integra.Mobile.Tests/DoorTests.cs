@@ -7,7 +7,7 @@ using Xunit;
 namespace NORLETO.Integra.Mobile.Tests
 {
     /// <summary>
-    /// Jobs 11 to 13: the doors, their commands and their history.
+    /// The doors, their commands and their history.
     /// </summary>
     public class DoorTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace NORLETO.Integra.Mobile.Tests
 {
     /// <summary>
-    /// Jobs 16 and 17: holidays and schedules listed, filtered, created, updated and deleted.
+    /// Holidays and schedules listed, filtered, created, updated and deleted.
     /// </summary>
     public class HolidayScheduleTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 namespace NORLETO.Integra.Mobile.Tests
 {
     /// <summary>
-    /// Jobs 14 and 15: inputs armed and disarmed, outputs switched on and off.
+    /// Inputs armed and disarmed, outputs switched on and off.
     /// </summary>
     public class InputOutputTests
     {

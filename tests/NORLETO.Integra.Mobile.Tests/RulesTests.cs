@@ -11,7 +11,7 @@ using Xunit;
 namespace NORLETO.Integra.Mobile.Tests
 {
     /// <summary>
-    /// Job 18, and the rules and error paths the jobs rest on.
+    /// The device locale, and the rules and error paths the pages rest on.
     /// </summary>
     public class RulesTests
     {

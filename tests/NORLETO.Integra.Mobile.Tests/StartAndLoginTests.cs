@@ -9,7 +9,7 @@ using Xunit;
 namespace NORLETO.Integra.Mobile.Tests
 {
     /// <summary>
-    /// Jobs 1 and 2: the start page, the saved settings and the login up to the licence check.
+    /// The start page, the saved settings and the login up to the licence check.
     /// </summary>
     public class StartAndLoginTests
     {
