@@ -46,7 +46,7 @@ namespace NORLETO.Integra.Mobile.Pages
 		 _vm      = new AreaViewModel(AppCache.Instance.SiteId, null);
 		 _adapter = new AreaAdapter(_vm.Model);
 	    } 
-	    catch (Exception e) {
+	    catch (Exception) {
 		    // On failure the page still binds an empty adapter, so OnSearch never sees a null
 		    // adapter.
 		    DisplayAlert(Strings.Prompt_UnreachableHost, "", "OK");

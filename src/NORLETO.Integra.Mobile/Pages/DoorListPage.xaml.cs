@@ -35,7 +35,7 @@ namespace NORLETO.Integra.Mobile.Pages
                 _vm = new DoorViewModel(AppCache.Instance.SiteId);
                 _adapter = new DoorAdapter(_vm.Doors);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Any exception while loading is treated as an unreachable host; the alert is not
                 // awaited, and the page falls back to an empty list.

@@ -54,7 +54,7 @@ namespace NORLETO.Integra.Mobile.Pages
                 _adapter = new HistoryListByCardAdapter(_vm.Events);
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Any failure while building the view model or adapter shows the unreachable-host
                 // alert, unawaited, and leaves an empty list so OnSearch still has an adapter.

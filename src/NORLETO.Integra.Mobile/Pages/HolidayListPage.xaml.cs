@@ -19,14 +19,14 @@ namespace NORLETO.Integra.Mobile.Pages
         {
             InitializeComponent();
             Title = AppCache.Instance.SiteId + ": Holidays";
-            var l = new ToolbarItem("", "add_button", () =>
+            var addButton = new ToolbarItem("", "add_button", () =>
             {
                 // Clearing CurrentHoliday makes the editor open empty, as a new holiday rather
                 // than the last selected one.
                 AppCache.Instance.CurrentHoliday = null;
                 Navigation.PushAsync(new HolidayEditPage());
             }, ToolbarItemOrder.Primary, 1);
-            ToolbarItems.Add(l);
+            ToolbarItems.Add(addButton);
         }
 
         /// <summary>
