@@ -26,6 +26,10 @@ namespace NORLETO.Integra.Mobile.Tests
 
         public Harness(string storePath = null)
         {
+            // The server stand-in shares this process's thread pool with the app, which blocks on
+            // many of its calls; on a two-core machine the pool then grows too slowly for the half
+            // second that the holiday and schedule pages give a save.
+            ThreadPool.SetMinThreads(32, 32);
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
