@@ -48,9 +48,7 @@ namespace NORLETO.Integra.Mobile.Pages
 
         public void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            Card card;
-
-            if ((card = e.SelectedItem as Card) != null)
+            if (e.SelectedItem is Card card)
             {
                 AppCache.Instance.CurrentCard = card;
 

@@ -56,7 +56,7 @@ namespace NORLETO.Integra.Mobile.Pages
                 _adapter = new CardholderAreaAdapter(new System.Collections.Generic.List<CardholderArea>());
             }
             // A fresh list is assigned each time, both here and after filtering.
-            listView.ItemsSource = _adapter.ToList<CardholderArea>();
+            listView.ItemsSource = _adapter.ToList();
         }
 
         public void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
@@ -67,7 +67,7 @@ namespace NORLETO.Integra.Mobile.Pages
         {
             // Fires on every keystroke.
             _adapter.FilterItems(searchBar.Text);
-            listView.ItemsSource = _adapter.ToList<CardholderArea>();
+            listView.ItemsSource = _adapter.ToList();
         }
     }
 }
